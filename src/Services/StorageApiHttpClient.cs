@@ -1,0 +1,22 @@
+using System.Net.Http.Headers;
+
+namespace em.wasm.Services;
+
+public class StorageApiHttpClient
+{
+    public HttpClient Client { get; }
+    public Uri BaseAddress { get; set; }
+    public StorageApiHttpClient(HttpClient client)
+    {
+        Client = client;
+    }
+
+    public void SetBaseAddress(string basseAddress)
+    {
+        Client.BaseAddress = new Uri(basseAddress);
+    }
+    public void SetBearerTokenHeader(string token)
+    {
+        Client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("bearer", token);
+    }
+}
