@@ -1,0 +1,7 @@
+namespace em.wasm.Models
+{
+    public interface IBaseEntity
+    {
+        Guid Id { get; set; }
+    }
+}

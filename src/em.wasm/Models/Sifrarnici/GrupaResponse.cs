@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace em.wasm.Models.Sifrarnici
+{
+    public class GrupaResponse : IBaseEntity
+    {
+        public Guid Id { get; set; }
+
+        [Required(ErrorMessage = "Upišite naziv.")]
+        public string Naziv { get; set; }
+
+        public string Color { get; set; }
+    }
+}

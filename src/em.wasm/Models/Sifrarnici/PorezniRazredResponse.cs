@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace em.wasm.Models.Sifrarnici
+{
+    public class PorezniRazredResponse : IBaseEntity
+    {
+        public Guid Id { get; set; }
+
+        [Required(ErrorMessage = "Upišite naziv.")]
+        public string Naziv { get; set; }
+
+        public string Opis { get; set; }
+        public string Color { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace em.wasm.Models.Sifrarnici
+{
+    public class ProizvodGrupaResponse
+    {
+        public GrupaResponse Grupa { get; set; }
+    }
+}
