@@ -72,6 +72,7 @@ namespace em.wasm.Shared
                     main.AddAttribute(16, "Class", "mt-4");
                     main.AddAttribute(17, "ChildContent", (RenderFragment)(container =>
                     {
+                        container.OpenElement(17, "div");
                         foreach (var poruka in _messageServices.Messages.ToList())
                         {
                             container.OpenComponent<MudAlert>(18);
@@ -87,6 +88,7 @@ namespace em.wasm.Shared
                             container.AddAttribute(22, "ChildContent", (RenderFragment)(text => text.AddContent(23, poruka.Message)));
                             container.CloseComponent();
                         }
+                        container.CloseElement();
                         container.AddContent(24, Body);
                     }));
                     main.CloseComponent();
