@@ -220,7 +220,7 @@ namespace em.wasm.Components
             {
                 fab.OpenComponent<MudFab>(103);
                 fab.AddAttribute(104, "Size", Size.Medium);
-                fab.AddAttribute(105, "Variant", "Variant.Filled");
+                fab.AddAttribute(105, "Variant", Variant.Filled);
                 fab.AddAttribute(106, "Icon", Icons.Material.Filled.ArrowUpward);
                 fab.AddAttribute(107, "Color", Color.Primary);
                 fab.CloseComponent();

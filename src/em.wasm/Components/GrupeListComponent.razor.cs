@@ -104,7 +104,7 @@ namespace em.wasm.Components
             {
                 scroll.OpenComponent<MudFab>(0);
                 scroll.AddAttribute(1, "Size", Size.Medium);
-                scroll.AddAttribute(2, "Variant", "Variant.Filled");
+                scroll.AddAttribute(2, "Variant", Variant.Filled);
                 scroll.AddAttribute(3, "Icon", Icons.Material.Filled.ArrowUpward);
                 scroll.AddAttribute(4, "Color", Color.Primary);
                 scroll.CloseComponent();

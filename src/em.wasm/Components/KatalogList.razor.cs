@@ -175,7 +175,7 @@ namespace em.wasm.Components
                 {
                     scroll.OpenComponent<MudFab>(102);
                     scroll.AddAttribute(103, "Size", Size.Medium);
-                    scroll.AddAttribute(104, "Variant", "Variant.Filled");
+                    scroll.AddAttribute(104, "Variant", Variant.Filled);
                     scroll.AddAttribute(105, "Icon", Icons.Material.Filled.ArrowUpward);
                     scroll.AddAttribute(106, "Color", Color.Primary);
                     scroll.CloseComponent();

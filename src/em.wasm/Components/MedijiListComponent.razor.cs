@@ -105,7 +105,7 @@ namespace em.wasm.Components
             {
                 fab.OpenComponent<MudFab>(117);
                 fab.AddAttribute(118, "Size", Size.Medium);
-                fab.AddAttribute(119, "Variant", "Variant.Filled");
+                fab.AddAttribute(119, "Variant", Variant.Filled);
                 fab.AddAttribute(120, "Icon", Icons.Material.Filled.ArrowUpward);
                 fab.AddAttribute(121, "Color", Color.Primary);
                 fab.CloseComponent();

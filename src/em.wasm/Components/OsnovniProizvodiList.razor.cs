@@ -145,7 +145,7 @@ namespace em.wasm.Components
                 {
                     scroll.OpenComponent<MudFab>(73);
                     scroll.AddAttribute(74, "Size", Size.Medium);
-                    scroll.AddAttribute(75, "Variant", "Variant.Filled");
+                    scroll.AddAttribute(75, "Variant", Variant.Filled);
                     scroll.AddAttribute(76, "Icon", Icons.Material.Filled.ArrowUpward);
                     scroll.AddAttribute(77, "Color", Color.Primary);
                     scroll.CloseComponent();

@@ -81,7 +81,7 @@ public class StatusiProizvodaListComponent : ComponentBase, IDisposable
             {
                 fabBuilder.OpenComponent<MudFab>(0);
                 fabBuilder.AddAttribute(1, "Size", Size.Medium);
-                fabBuilder.AddAttribute(2, "Variant", "Variant.Filled");
+                fabBuilder.AddAttribute(2, "Variant", Variant.Filled);
                 fabBuilder.AddAttribute(3, "Icon", Icons.Material.Filled.ArrowUpward);
                 fabBuilder.AddAttribute(4, "Color", Color.Primary);
                 fabBuilder.CloseComponent();

@@ -17,6 +17,7 @@ namespace em.wasm.Pages.CjeniciPages
     [Authorize]
     [Route("/cjeniciaddedit")]
     [Route("/cjeniciaddedit/{id:guid}")]
+    [Route("/cjenici/{id:guid}")]
     public class CjenikAddEdit : ComponentBase
     {
         [Inject] private AppNavigation AppNavigation { get; set; }
@@ -76,7 +77,7 @@ namespace em.wasm.Pages.CjeniciPages
             {
                 fab.OpenComponent<MudFab>(173);
                 fab.AddAttribute(174, "Size", Size.Medium);
-                fab.AddAttribute(175, "Variant", "Variant.Filled");
+                fab.AddAttribute(175, "Variant", Variant.Filled);
                 fab.AddAttribute(176, "Icon", Icons.Material.Filled.ArrowUpward);
                 fab.AddAttribute(177, "Color", Color.Primary);
                 fab.CloseComponent();

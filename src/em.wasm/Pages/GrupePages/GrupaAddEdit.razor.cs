@@ -18,6 +18,7 @@ namespace em.wasm.Pages.GrupePages
     [Microsoft.AspNetCore.Authorization.Authorize]
     [Route("/grupeaddedit")]
     [Route("/grupeaddedit/{id:guid}")]
+    [Route("/grupe/{id:guid}")]
     public class GrupaAddEdit : ComponentBase
     {
         [Inject] private AppNavigation AppNavigation { get; set; }
@@ -92,7 +93,7 @@ namespace em.wasm.Pages.GrupePages
             {
                 vrh.OpenComponent<MudFab>(156);
                 vrh.AddAttribute(157, "Size", Size.Medium);
-                vrh.AddAttribute(158, "Variant", "Variant.Filled");
+                vrh.AddAttribute(158, "Variant", Variant.Filled);
                 vrh.AddAttribute(159, "Icon", Icons.Material.Filled.ArrowUpward);
                 vrh.AddAttribute(160, "Color", Color.Primary);
                 vrh.CloseComponent();

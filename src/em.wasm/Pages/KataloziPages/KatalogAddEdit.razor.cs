@@ -14,6 +14,7 @@ namespace em.wasm.Pages.KataloziPages
     [Microsoft.AspNetCore.Authorization.Authorize]
     [Route("/kataloziaddedit")]
     [Route("/kataloziaddedit/{id:guid}")]
+    [Route("/katalozi/{id:guid}")]
 
     public class KatalogAddEdit : ComponentBase
     {
@@ -283,7 +284,7 @@ namespace em.wasm.Pages.KataloziPages
             {
                 scroll.OpenComponent<MudFab>(157);
                 scroll.AddAttribute(158, "Size", Size.Medium);
-                scroll.AddAttribute(159, "Variant", "Variant.Filled");
+                scroll.AddAttribute(159, "Variant", Variant.Filled);
                 scroll.AddAttribute(160, "Icon", Icons.Material.Filled.ArrowUpward);
                 scroll.AddAttribute(161, "Color", Color.Primary);
                 scroll.CloseComponent();

@@ -19,6 +19,7 @@ namespace em.wasm.Pages.MedijiPages
     [Authorize]
     [Route("/medijiaddedit")]
     [Route("/medijiaddedit/{id:guid}")]
+    [Route("/mediji/{id:guid}")]
     public class MedijAddEditPage : ComponentBase
     {
 
@@ -103,7 +104,7 @@ namespace em.wasm.Pages.MedijiPages
             {
                 scroll.OpenComponent<MudFab>(192);
                 scroll.AddAttribute(193, "Size", Size.Medium);
-                scroll.AddAttribute(194, "Variant", "Variant.Filled");
+                scroll.AddAttribute(194, "Variant", Variant.Filled);
                 scroll.AddAttribute(195, "Icon", Icons.Material.Filled.ArrowUpward);
                 scroll.AddAttribute(196, "Color", Color.Primary);
                 scroll.CloseComponent();

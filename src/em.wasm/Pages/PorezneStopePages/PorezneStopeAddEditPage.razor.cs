@@ -20,6 +20,7 @@ namespace em.wasm.Pages.PorezneStopePages;
 [Authorize]
 [Route("/poreznestopeaddedit")]
 [Route("/poreznestopeaddedit/{id:guid}")]
+[Route("/poreznestope/{id:guid}")]
 public class PorezneStopeAddEditPage : ComponentBase, IDisposable
 {
    [Parameter]
@@ -190,7 +191,7 @@ public class PorezneStopeAddEditPage : ComponentBase, IDisposable
       {
          top.OpenComponent<MudFab>(12);
          top.AddAttribute(13, "Size", Size.Medium);
-         top.AddAttribute(14, "Variant", "Variant.Filled");
+         top.AddAttribute(14, "Variant", Variant.Filled);
          top.AddAttribute(15, "Icon", Icons.Material.Filled.ArrowUpward);
          top.AddAttribute(16, "Color", Color.Primary);
          top.CloseComponent();

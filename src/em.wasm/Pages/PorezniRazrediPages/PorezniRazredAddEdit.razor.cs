@@ -16,6 +16,7 @@ namespace em.wasm.Pages.PorezniRazrediPages
     [Authorize]
     [Route("/poreznirazrediaddedit")]
     [Route("/poreznirazrediaddedit/{id:guid}")]
+    [Route("/poreznirazredi/{id:guid}")]
     public class PorezniRazredAddEdit : ComponentBase
     {
         [Inject] AppNavigation AppNavigation { get; set; }
@@ -74,7 +75,7 @@ namespace em.wasm.Pages.PorezniRazrediPages
             {
                 scroll.OpenComponent<MudFab>(23);
                 scroll.AddAttribute(24, "Size", Size.Medium);
-                scroll.AddAttribute(25, "Variant", "Variant.Filled");
+                scroll.AddAttribute(25, "Variant", Variant.Filled);
                 scroll.AddAttribute(26, "Icon", Icons.Material.Filled.ArrowUpward);
                 scroll.AddAttribute(27, "Color", Color.Primary);
                 scroll.CloseComponent();

@@ -15,6 +15,7 @@ namespace em.wasm.Pages.ProizvodjaciPages
     [Authorize]
     [Route("/proizvodjaciaddedit")]
     [Route("/proizvodjaciaddedit/{id:guid}")]
+    [Route("/proizvodjaci/{id:guid}")]
     public class ProizvodjaciAddEdit : ComponentBase
     {
         [Inject]
@@ -56,7 +57,7 @@ namespace em.wasm.Pages.ProizvodjaciPages
             {
                 vrh.OpenComponent<MudFab>(0);
                 vrh.AddAttribute(1, "Size", Size.Medium);
-                vrh.AddAttribute(2, "Variant", "Variant.Filled");
+                vrh.AddAttribute(2, "Variant", Variant.Filled);
                 vrh.AddAttribute(3, "Icon", Icons.Material.Filled.ArrowUpward);
                 vrh.AddAttribute(4, "Color", Color.Primary);
                 vrh.CloseComponent();

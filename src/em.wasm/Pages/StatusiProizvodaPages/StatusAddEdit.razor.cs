@@ -14,6 +14,7 @@ namespace em.wasm.Pages.StatusiProizvodaPages;
 [Authorize]
 [Route("/statusiproizvodaaddedit")]
 [Route("/statusiproizvodaaddedit/{id:guid}")]
+[Route("/statusiproizvoda/{id:guid}")]
 public class StatusAddEdit : ComponentBase
 {
     #region Parametri
@@ -60,7 +61,7 @@ public class StatusAddEdit : ComponentBase
         {
             scroll.OpenComponent<MudFab>(130);
             scroll.AddAttribute(131, "Size", Size.Medium);
-            scroll.AddAttribute(132, "Variant", "Variant.Filled");
+            scroll.AddAttribute(132, "Variant", Variant.Filled);
             scroll.AddAttribute(133, "Icon", Icons.Material.Filled.ArrowUpward);
             scroll.AddAttribute(134, "Color", Color.Primary);
             scroll.CloseComponent();
