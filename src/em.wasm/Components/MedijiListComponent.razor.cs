@@ -205,14 +205,14 @@ namespace em.wasm.Components
                 if (context.Type.Contains("image"))
                 {
                     cell.OpenComponent<MudAvatar>(59);
-                    cell.AddAttribute(60, "Image", context.Url);
+                    cell.AddAttribute(60, "ChildContent", (RenderFragment)(avatar => { avatar.OpenComponent<MudImage>(0); avatar.AddAttribute(1, "Src", context.Url); avatar.CloseComponent(); }));
                     cell.AddAttribute(61, "Style", AvatarStyle);
                     cell.AddAttribute(62, "Rounded", true);
                     cell.CloseComponent();
                     return;
                 }
                 cell.OpenComponent<MudAvatar>(63);
-                cell.AddAttribute(64, "Image", NoImagePlaceholder);
+                cell.AddAttribute(64, "ChildContent", (RenderFragment)(avatar => { avatar.OpenComponent<MudImage>(0); avatar.AddAttribute(1, "Src", NoImagePlaceholder); avatar.CloseComponent(); }));
                 cell.AddAttribute(65, "Style", AvatarStyle);
                 cell.AddAttribute(66, "Rounded", true);
                 cell.CloseComponent();
