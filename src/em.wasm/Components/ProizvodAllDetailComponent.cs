@@ -488,10 +488,12 @@ namespace em.wasm.Components
         #region Akcije
 
 
-        private void ObrisiTrenutnuTvrtku()
+        private async Task ObrisiTrenutnuTvrtku()
         {
-
-
+            if (await ProizvodStore.RemoveDetailAsync(proizvod))
+            {
+                await OnProizvodUcitan.InvokeAsync(Guid.Empty);
+            }
         }
 
 

@@ -10,8 +10,14 @@ namespace em.wasm.Models.Sifrarnici
         public string Naziv { get; set; }
 
         public string KataloskiBroj { get; set; }
-        public JedinicaMjereResponse JedinicaMjere { get; set; }
-        public KatalogResponse Katalog { get; set; }
-        public ProizvodjacResponse Proizvodjac { get; set; }
+
+        [Required(ErrorMessage = "Izaberite jedinicu mjere.")]
+        public JedinicaMjereResponse JedinicaMjere { get; set; } = new();
+
+        [Required(ErrorMessage = "Izaberite katalog.")]
+        public KatalogResponse Katalog { get; set; } = new();
+
+        [Required(ErrorMessage = "Izaberite proizvođača.")]
+        public ProizvodjacResponse Proizvodjac { get; set; } = new();
     }
 }

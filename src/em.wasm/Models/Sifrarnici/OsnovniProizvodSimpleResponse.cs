@@ -3,6 +3,6 @@ namespace em.wasm.Models.Sifrarnici
     public class OsnovniProizvodSimpleResponse
     {
         public string Naziv { get; set; }
-        public JedinicaMjereResponse JedinicaMjere { get; set; }
+        public JedinicaMjereResponse JedinicaMjere { get; set; } = new();
     }
 }

@@ -11,6 +11,7 @@ namespace em.wasm.Pages.OsnovniProizvodiPages
 {
     [Authorize]
     [Route("/osnovniproizvodieditpage/{id:guid}")]
+    [Route("/osnovniproizvodiadd")]
     public class OsnovniProizvodEditPage : ComponentBase
     {
         [Parameter]
