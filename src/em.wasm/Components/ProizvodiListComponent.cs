@@ -146,6 +146,7 @@ namespace em.wasm.Components
         {
             proizvodi = ProizvodStore.list;
             Metadata = ProizvodStore.metaData;
+            InvokeAsync(StateHasChanged);
         }
 
         private void OnStoreLoadingChange(object sender, LoadingStoreIndicatorData loadingStoreIndicatorData)

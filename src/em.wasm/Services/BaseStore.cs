@@ -354,6 +354,7 @@ namespace em.wasm.Services
                 {
                     await _messageServices.Add("Podatak je obrisan.", EmMessageType.Info);
                     list.RemoveAt(index);
+                    ListStateChanged();
                 }
             }
             return response.Data;
