@@ -37,42 +37,66 @@ namespace em.wasm.Components
                 builder.AddMarkupContent(0, "<p>Učitavam...</p>");
                 return;
             }
+            DodajFormu(builder, this, model, model.Id == Guid.Empty ? "Novi osnovni proizvod" : "Izmjena osnovnog proizvoda", SpremiAsync, RenderPolja, Odustani);
+        }
 
-            builder.OpenComponent<EditForm>(1);
-            builder.AddAttribute(2, "Model", model);
-            builder.AddAttribute(3, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, SpremiAsync));
-            builder.AddAttribute(4, "ChildContent", (RenderFragment<EditContext>)(context => form =>
+        private void RenderPolja(RenderTreeBuilder builder)
+        {
+            DodajTekst(builder, this, "Naziv", model.Naziv, value => model.Naziv = value, () => model.Naziv);
+            DodajTekst(builder, this, "Kataloški broj", model.KataloskiBroj, value => model.KataloskiBroj = value, () => model.KataloskiBroj);
+            DodajIzbor(builder, this, "Jedinica mjere", jediniceMjera, model.JedinicaMjere, value => model.JedinicaMjere = value, () => model.JedinicaMjere, j => j == null ? "" : $"{j.PuniNaziv} ({j.Oznaka})");
+            DodajIzbor(builder, this, "Katalog", katalozi, model.Katalog, value => model.Katalog = value, () => model.Katalog, k => k?.Naziv);
+            DodajIzbor(builder, this, "Proizvođač", proizvodjaci, model.Proizvodjac, value => model.Proizvodjac = value, () => model.Proizvodjac, p => p?.Naziv);
+        }
+
+        /// <summary>
+        /// EditForm s validacijom, naslovom, poljima i gumbima Odustani i Spremi (i za ProizvodAddEditComponent).
+        /// </summary>
+        internal static void DodajFormu(RenderTreeBuilder builder, ComponentBase primatelj, object model, string naslov, Func<Task> spremi, RenderFragment polja, Action odustani)
+        {
+            builder.OpenComponent<EditForm>(0);
+            builder.AddAttribute(1, "Model", model);
+            builder.AddAttribute(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(primatelj, spremi));
+            builder.AddAttribute(3, "ChildContent", (RenderFragment<EditContext>)(context => form =>
             {
-                form.OpenComponent<DataAnnotationsValidator>(5);
+                form.OpenComponent<DataAnnotationsValidator>(4);
                 form.CloseComponent();
 
-                form.OpenComponent<MudCard>(6);
-                form.AddAttribute(7, "Elevation", 0);
-                form.AddAttribute(8, "ChildContent", (RenderFragment)(card =>
+                form.OpenComponent<MudCard>(5);
+                form.AddAttribute(6, "Elevation", 0);
+                form.AddAttribute(7, "ChildContent", (RenderFragment)(card =>
                 {
-                    card.OpenComponent<MudCardHeader>(9);
-                    card.AddAttribute(10, "CardHeaderContent", (RenderFragment)(header =>
+                    card.OpenComponent<MudCardHeader>(8);
+                    card.AddAttribute(9, "CardHeaderContent", (RenderFragment)(header =>
                     {
-                        header.OpenComponent<MudText>(11);
-                        header.AddAttribute(12, "Typo", Typo.h6);
-                        header.AddAttribute(13, "ChildContent", (RenderFragment)(text => text.AddContent(14, model.Id == Guid.Empty ? "Novi osnovni proizvod" : "Izmjena osnovnog proizvoda")));
+                        header.OpenComponent<MudText>(10);
+                        header.AddAttribute(11, "Typo", Typo.h6);
+                        header.AddAttribute(12, "ChildContent", (RenderFragment)(text => text.AddContent(13, naslov)));
                         header.CloseComponent();
                     }));
                     card.CloseComponent();
 
-                    card.OpenComponent<MudCardContent>(15);
-                    card.AddAttribute(16, "ChildContent", (RenderFragment)(content =>
-                    {
-                        DodajTekst(content, this, "Naziv", model.Naziv, value => model.Naziv = value, () => model.Naziv);
-                        DodajTekst(content, this, "Kataloški broj", model.KataloskiBroj, value => model.KataloskiBroj = value, () => model.KataloskiBroj);
-                        DodajIzbor(content, this, "Jedinica mjere", jediniceMjera, model.JedinicaMjere, value => model.JedinicaMjere = value, () => model.JedinicaMjere, j => j == null ? "" : $"{j.PuniNaziv} ({j.Oznaka})");
-                        DodajIzbor(content, this, "Katalog", katalozi, model.Katalog, value => model.Katalog = value, () => model.Katalog, k => k?.Naziv);
-                        DodajIzbor(content, this, "Proizvođač", proizvodjaci, model.Proizvodjac, value => model.Proizvodjac = value, () => model.Proizvodjac, p => p?.Naziv);
-                    }));
+                    card.OpenComponent<MudCardContent>(14);
+                    card.AddAttribute(15, "ChildContent", polja);
                     card.CloseComponent();
 
-                    card.OpenComponent<MudCardActions>(17);
-                    card.AddAttribute(18, "ChildContent", (RenderFragment)(actions => DodajGumbe(actions, this, Odustani)));
+                    card.OpenComponent<MudCardActions>(16);
+                    card.AddAttribute(17, "ChildContent", (RenderFragment)(actions =>
+                    {
+                        actions.OpenComponent<MudButton>(18);
+                        actions.AddAttribute(19, "Variant", Variant.Outlined);
+                        actions.AddAttribute(20, "Color", Color.Primary);
+                        actions.AddAttribute(21, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(primatelj, odustani));
+                        actions.AddAttribute(22, "ChildContent", (RenderFragment)(text => text.AddContent(23, "Odustani")));
+                        actions.CloseComponent();
+                        actions.OpenComponent<MudButton>(24);
+                        actions.AddAttribute(25, "ButtonType", ButtonType.Submit);
+                        actions.AddAttribute(26, "Variant", Variant.Filled);
+                        actions.AddAttribute(27, "Color", Color.Error);
+                        actions.AddAttribute(28, "Class", "ml-2");
+                        actions.AddAttribute(29, "ChildContent", (RenderFragment)(text => text.AddContent(30, "Spremi")));
+                        actions.CloseComponent();
+                    }));
                     card.CloseComponent();
                 }));
                 form.CloseComponent();
@@ -112,23 +136,6 @@ namespace em.wasm.Components
                     izbor.CloseComponent();
                 }
             }));
-            builder.CloseComponent();
-        }
-
-        internal static void DodajGumbe(RenderTreeBuilder builder, ComponentBase primatelj, Action odustani)
-        {
-            builder.OpenComponent<MudButton>(0);
-            builder.AddAttribute(1, "Variant", Variant.Outlined);
-            builder.AddAttribute(2, "Color", Color.Primary);
-            builder.AddAttribute(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(primatelj, odustani));
-            builder.AddAttribute(4, "ChildContent", (RenderFragment)(text => text.AddContent(5, "Odustani")));
-            builder.CloseComponent();
-            builder.OpenComponent<MudButton>(6);
-            builder.AddAttribute(7, "ButtonType", ButtonType.Submit);
-            builder.AddAttribute(8, "Variant", Variant.Filled);
-            builder.AddAttribute(9, "Color", Color.Error);
-            builder.AddAttribute(10, "Class", "ml-2");
-            builder.AddAttribute(11, "ChildContent", (RenderFragment)(text => text.AddContent(12, "Spremi")));
             builder.CloseComponent();
         }
 

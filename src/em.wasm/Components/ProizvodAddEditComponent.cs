@@ -2,7 +2,6 @@ using em.wasm.Models.Sifrarnici;
 using em.wasm.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
 using static em.wasm.Components.OsnovniProizvodEditComponent;
@@ -46,39 +45,7 @@ namespace em.wasm.Components
                 return;
             }
 
-            builder.OpenComponent<EditForm>(1);
-            builder.AddAttribute(2, "Model", model);
-            builder.AddAttribute(3, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, SpremiAsync));
-            builder.AddAttribute(4, "ChildContent", (RenderFragment<EditContext>)(context => form =>
-            {
-                form.OpenComponent<DataAnnotationsValidator>(5);
-                form.CloseComponent();
-
-                form.OpenComponent<MudCard>(6);
-                form.AddAttribute(7, "Elevation", 0);
-                form.AddAttribute(8, "ChildContent", (RenderFragment)(card =>
-                {
-                    card.OpenComponent<MudCardHeader>(9);
-                    card.AddAttribute(10, "CardHeaderContent", (RenderFragment)(header =>
-                    {
-                        header.OpenComponent<MudText>(11);
-                        header.AddAttribute(12, "Typo", Typo.h6);
-                        header.AddAttribute(13, "ChildContent", (RenderFragment)(text => text.AddContent(14, (model.Id == Guid.Empty ? "Nova varijacija " : "Izmjena varijacije ") + osnovniProizvod?.Naziv)));
-                        header.CloseComponent();
-                    }));
-                    card.CloseComponent();
-
-                    card.OpenComponent<MudCardContent>(15);
-                    card.AddAttribute(16, "ChildContent", (RenderFragment)RenderPolja);
-                    card.CloseComponent();
-
-                    card.OpenComponent<MudCardActions>(17);
-                    card.AddAttribute(18, "ChildContent", (RenderFragment)(actions => DodajGumbe(actions, this, Odustani)));
-                    card.CloseComponent();
-                }));
-                form.CloseComponent();
-            }));
-            builder.CloseComponent();
+            DodajFormu(builder, this, model, (model.Id == Guid.Empty ? "Nova varijacija " : "Izmjena varijacije ") + osnovniProizvod?.Naziv, SpremiAsync, RenderPolja, Odustani);
         }
 
         private void RenderPolja(RenderTreeBuilder builder)
