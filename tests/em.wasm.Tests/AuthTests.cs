@@ -62,7 +62,7 @@ public class AuthTests
             app.Find("form").Submit();
             app.WaitForAssertion(() => Assert.EndsWith("/homepage/index", aplikacija.Navigacija.Uri), cekaj);
         }
-        Assert.Contains("Uspješna registracija.", aplikacija.Services.GetRequiredService<em.wasm.Services.IMessagingService>().Messages.Select(p => p.Message));
+        Assert.Contains("Uspješna registracija.", aplikacija.Services.GetRequiredService<em.wasm.Services.IMessagingService>().Messages.ToArray().Select(p => p.Message));
         var korisnik = Assert.Single(aplikacija.Stanje.Korisnici, k => k.Username == username);
         Assert.Equal(new[] { "Prva d.o.o.", "Druga d.o.o." }, korisnik.Tvrtke.Select(t => t.CompanyName));
     }
@@ -106,7 +106,7 @@ public class AuthTests
         Prijava(app, korisnik.Username, "kriva");
 
         app.WaitForAssertion(() => Assert.Contains("Pogrešno korisničko ime ili lozinka.", app.Markup), cekaj);
-        aplikacija.JSInterop.VerifyInvoke("resetCaptcha");
+        app.WaitForAssertion(() => aplikacija.JSInterop.VerifyInvoke("resetCaptcha"), cekaj);
         Assert.False((await Korisnik(aplikacija)).Identity.IsAuthenticated);
         Assert.EndsWith("/Login", aplikacija.Navigacija.Uri);
     }

@@ -70,7 +70,7 @@ public class SifrarniciTests
         // API odbija i ono što bi prošlo mimo forme; store javlja njegovu grešku.
         var store = aplikacija.Services.GetRequiredService<IKatalogStore>();
         Assert.Null(await store.CreateDetailAsync(new KatalogResponse { Oznaka = "K1" }));
-        Assert.Contains("Polje Naziv je obavezno.", aplikacija.Services.GetRequiredService<IMessagingService>().Messages.Select(p => p.Message));
+        Assert.Contains("Polje Naziv je obavezno.", aplikacija.Services.GetRequiredService<IMessagingService>().Messages.ToArray().Select(p => p.Message));
         await store.GetPagingList(new em.wasm.Models.PagingParameters());
         Assert.Empty(store.list);
     }
