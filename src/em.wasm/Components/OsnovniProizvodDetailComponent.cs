@@ -299,6 +299,7 @@ namespace em.wasm.Components
         private void OnDetailStateChanges()
         {
             osnovniProizvod = OsnovniProizvodStore.detail;
+            InvokeAsync(StateHasChanged);
         }
 
         public void Dispose()
