@@ -84,8 +84,7 @@ public static class AuthApi
         // Renews a valid token for RefreshTokenAndHeaderInjectionInterceptor.
         app.MapPost("/api/v1/refresh", (HttpRequest request) =>
         {
-            var header = request.Headers.Authorization.ToString();
-            var claims = header.Length > 7 ? stanje.Tokeni.Provjeri(header[7..]) : null;
+            var claims = StubServer.Claims(request, stanje);
             Korisnik korisnik;
             lock (stanje.Korisnici)
             {

@@ -33,14 +33,18 @@ public static class StubServer
     }
 
     /// <summary>
-    /// The company of a request's valid bearer token, or null.
+    /// The claims of a request's valid bearer token, or null.
     /// </summary>
-    public static string Tvrtka(HttpRequest request, StubStanje stanje)
+    public static JsonObject Claims(HttpRequest request, StubStanje stanje)
     {
         var header = request.Headers.Authorization.ToString();
-        var claims = header.StartsWith("bearer ", StringComparison.OrdinalIgnoreCase) ? stanje.Tokeni.Provjeri(header[7..]) : null;
-        return claims?["company"]?.GetValue<string>();
+        return header.StartsWith("bearer ", StringComparison.OrdinalIgnoreCase) ? stanje.Tokeni.Provjeri(header[7..]) : null;
     }
+
+    /// <summary>
+    /// The company of a request's valid bearer token, or null.
+    /// </summary>
+    public static string Tvrtka(HttpRequest request, StubStanje stanje) => Claims(request, stanje)?["company"]?.GetValue<string>();
 }
 
 /// <summary>
