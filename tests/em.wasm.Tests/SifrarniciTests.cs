@@ -108,6 +108,12 @@ public class SifrarniciTests
         var lista = aplikacija.Render<JediniceMjeraListComponent>(p => p.Add(c => c.PageSize, 2));
 
         lista.WaitForAssertion(() => Assert.Equal(2, lista.FindAll("tbody tr").Count), cekaj);
+
+        // Odlazak na formu za dodavanje i povratak: lista dolazi iz storea, a pager ostaje.
+        await aplikacija.DisposeComponentsAsync();
+        aplikacija.Render<MudBlazor.MudPopoverProvider>();
+        lista = aplikacija.Render<JediniceMjeraListComponent>(p => p.Add(c => c.PageSize, 2));
+        Assert.Equal(2, lista.FindAll("tbody tr").Count);
         lista.FindAll(".mud-fab").Single(f => f.TextContent == "2").Click();
         lista.WaitForAssertion(() => Assert.Single(lista.FindAll("tbody tr")), cekaj);
         Assert.Contains("Jedinica m", lista.Find("tbody").TextContent);

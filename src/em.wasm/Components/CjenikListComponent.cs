@@ -48,6 +48,7 @@ namespace em.wasm.Components
             if (CjenikStore.list.Count != 0)
             {
                 this.listaEntiteta = CjenikStore.list;
+                Metadata = CjenikStore.metaData;
             }
             else
             {
@@ -221,7 +222,7 @@ namespace em.wasm.Components
                 fab.OpenComponent<MudFab>(103);
                 fab.AddAttribute(104, "Size", Size.Medium);
                 fab.AddAttribute(105, "Variant", Variant.Filled);
-                fab.AddAttribute(106, "Icon", Icons.Material.Filled.ArrowUpward);
+                fab.AddAttribute(106, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 fab.AddAttribute(107, "Color", Color.Primary);
                 fab.CloseComponent();
             }));

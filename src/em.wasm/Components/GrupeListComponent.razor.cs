@@ -105,7 +105,7 @@ namespace em.wasm.Components
                 scroll.OpenComponent<MudFab>(0);
                 scroll.AddAttribute(1, "Size", Size.Medium);
                 scroll.AddAttribute(2, "Variant", Variant.Filled);
-                scroll.AddAttribute(3, "Icon", Icons.Material.Filled.ArrowUpward);
+                scroll.AddAttribute(3, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 scroll.AddAttribute(4, "Color", Color.Primary);
                 scroll.CloseComponent();
             }));
@@ -217,6 +217,7 @@ namespace em.wasm.Components
             if (GrupaStore.list.Count != 0)
             {
                 listaEntiteta = GrupaStore.list;
+                Metadata = GrupaStore.metaData;
             }
             else
             {

@@ -188,7 +188,7 @@ namespace em.wasm.Components
                     scrollBuilder.OpenComponent<MudFab>(0);
                     scrollBuilder.AddAttribute(1, "Size", Size.Medium);
                     scrollBuilder.AddAttribute(2, "Variant", Variant.Filled);
-                    scrollBuilder.AddAttribute(3, "Icon", Icons.Material.Filled.ArrowUpward);
+                    scrollBuilder.AddAttribute(3, "StartIcon", Icons.Material.Filled.ArrowUpward);
                     scrollBuilder.AddAttribute(4, "Color", Color.Primary);
                     scrollBuilder.CloseComponent();
                 }));
@@ -216,6 +216,7 @@ namespace em.wasm.Components
             if (JedinicaMjereStore.list.Count != 0)
             {
                 listaEntiteta = JedinicaMjereStore.list;
+                Metadata = JedinicaMjereStore.metaData;
             }
             else
             {

@@ -176,7 +176,7 @@ namespace em.wasm.Components
                     scroll.OpenComponent<MudFab>(102);
                     scroll.AddAttribute(103, "Size", Size.Medium);
                     scroll.AddAttribute(104, "Variant", Variant.Filled);
-                    scroll.AddAttribute(105, "Icon", Icons.Material.Filled.ArrowUpward);
+                    scroll.AddAttribute(105, "StartIcon", Icons.Material.Filled.ArrowUpward);
                     scroll.AddAttribute(106, "Color", Color.Primary);
                     scroll.CloseComponent();
                 }));
@@ -201,6 +201,7 @@ namespace em.wasm.Components
 
             {
                 listaEntiteta = KatalogStore.list;
+                Metadata = KatalogStore.metaData;
 
             }
 

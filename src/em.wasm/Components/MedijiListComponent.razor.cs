@@ -106,7 +106,7 @@ namespace em.wasm.Components
                 fab.OpenComponent<MudFab>(117);
                 fab.AddAttribute(118, "Size", Size.Medium);
                 fab.AddAttribute(119, "Variant", Variant.Filled);
-                fab.AddAttribute(120, "Icon", Icons.Material.Filled.ArrowUpward);
+                fab.AddAttribute(120, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 fab.AddAttribute(121, "Color", Color.Primary);
                 fab.CloseComponent();
             }));
@@ -284,6 +284,7 @@ namespace em.wasm.Components
             if (MedijStore.list.Count != 0)
             {
                 listaEntiteta = MedijStore.list;
+                Metadata = MedijStore.metaData;
             }
             else
             {

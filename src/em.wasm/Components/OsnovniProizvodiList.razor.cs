@@ -146,7 +146,7 @@ namespace em.wasm.Components
                     scroll.OpenComponent<MudFab>(73);
                     scroll.AddAttribute(74, "Size", Size.Medium);
                     scroll.AddAttribute(75, "Variant", Variant.Filled);
-                    scroll.AddAttribute(76, "Icon", Icons.Material.Filled.ArrowUpward);
+                    scroll.AddAttribute(76, "StartIcon", Icons.Material.Filled.ArrowUpward);
                     scroll.AddAttribute(77, "Color", Color.Primary);
                     scroll.CloseComponent();
                 }));
@@ -168,7 +168,10 @@ namespace em.wasm.Components
             OsnovniProizvodStore.OnListStateChanged += OnListStateChanges;
 
             if (OsnovniProizvodStore.list.Count > 0)
+            {
                 osnovniProizvodi = OsnovniProizvodStore.list;
+                Metadata = OsnovniProizvodStore.metaData;
+            }
             else
             {
                 osnovniProizvodi = new List<OsnovniProizvodResponse>();

@@ -161,6 +161,7 @@ namespace em.wasm.Components
             if (PoreznaStopaStore.list.Count != 0)
             {
                 listaEntiteta = PoreznaStopaStore.list;
+                Metadata = PoreznaStopaStore.metaData;
             }
             else
             {

@@ -110,7 +110,7 @@ namespace em.wasm.Components
                     fabBuilder.OpenComponent<MudFab>(32);
                     fabBuilder.AddAttribute(33, "Size", Size.Medium);
                     fabBuilder.AddAttribute(34, "Variant", Variant.Filled);
-                    fabBuilder.AddAttribute(35, "Icon", Icons.Material.Filled.ArrowUpward);
+                    fabBuilder.AddAttribute(35, "StartIcon", Icons.Material.Filled.ArrowUpward);
                     fabBuilder.AddAttribute(36, "Color", Color.Primary);
                     fabBuilder.CloseComponent();
                 }));
@@ -238,6 +238,7 @@ namespace em.wasm.Components
             if (PorezniRazredStore.list.Count != 0)
             {
                 this.listaEntiteta = PorezniRazredStore.list;
+                Metadata = PorezniRazredStore.metaData;
             }
             else
             {

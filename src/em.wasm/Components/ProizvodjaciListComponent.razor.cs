@@ -56,6 +56,7 @@ namespace em.wasm.Components
             if (ProizvodjacStore.list.Count != 0)
             {
                 listaEntiteta = ProizvodjacStore.list;
+                Metadata = ProizvodjacStore.metaData;
             }
             else
             {

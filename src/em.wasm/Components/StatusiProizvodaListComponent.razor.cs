@@ -82,7 +82,7 @@ public class StatusiProizvodaListComponent : ComponentBase, IDisposable
                 fabBuilder.OpenComponent<MudFab>(0);
                 fabBuilder.AddAttribute(1, "Size", Size.Medium);
                 fabBuilder.AddAttribute(2, "Variant", Variant.Filled);
-                fabBuilder.AddAttribute(3, "Icon", Icons.Material.Filled.ArrowUpward);
+                fabBuilder.AddAttribute(3, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 fabBuilder.AddAttribute(4, "Color", Color.Primary);
                 fabBuilder.CloseComponent();
             }));
@@ -194,6 +194,7 @@ public class StatusiProizvodaListComponent : ComponentBase, IDisposable
         if (StatusProizvodaStore.list.Count != 0)
         {
             listaEntiteta = StatusProizvodaStore.list;
+            Metadata = StatusProizvodaStore.metaData;
         }
         else
         {

@@ -206,7 +206,7 @@ namespace em.wasm.Pages
 						fab.OpenComponent<MudFab>(37);
 						fab.AddAttribute(38, "Size", Size.Medium);
 						fab.AddAttribute(39, "Variant", Variant.Filled);
-						fab.AddAttribute(40, "Icon", Icons.Material.Filled.ArrowUpward);
+						fab.AddAttribute(40, "StartIcon", Icons.Material.Filled.ArrowUpward);
 						fab.AddAttribute(41, "Color", fabColor);
 						fab.CloseComponent();
 					}));

@@ -78,7 +78,7 @@ namespace em.wasm.Pages.CjeniciPages
                 fab.OpenComponent<MudFab>(173);
                 fab.AddAttribute(174, "Size", Size.Medium);
                 fab.AddAttribute(175, "Variant", Variant.Filled);
-                fab.AddAttribute(176, "Icon", Icons.Material.Filled.ArrowUpward);
+                fab.AddAttribute(176, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 fab.AddAttribute(177, "Color", Color.Primary);
                 fab.CloseComponent();
             }));

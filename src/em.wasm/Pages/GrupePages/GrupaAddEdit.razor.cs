@@ -94,7 +94,7 @@ namespace em.wasm.Pages.GrupePages
                 vrh.OpenComponent<MudFab>(156);
                 vrh.AddAttribute(157, "Size", Size.Medium);
                 vrh.AddAttribute(158, "Variant", Variant.Filled);
-                vrh.AddAttribute(159, "Icon", Icons.Material.Filled.ArrowUpward);
+                vrh.AddAttribute(159, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 vrh.AddAttribute(160, "Color", Color.Primary);
                 vrh.CloseComponent();
             }));

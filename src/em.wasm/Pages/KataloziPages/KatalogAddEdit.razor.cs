@@ -285,7 +285,7 @@ namespace em.wasm.Pages.KataloziPages
                 scroll.OpenComponent<MudFab>(157);
                 scroll.AddAttribute(158, "Size", Size.Medium);
                 scroll.AddAttribute(159, "Variant", Variant.Filled);
-                scroll.AddAttribute(160, "Icon", Icons.Material.Filled.ArrowUpward);
+                scroll.AddAttribute(160, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 scroll.AddAttribute(161, "Color", Color.Primary);
                 scroll.CloseComponent();
             }));

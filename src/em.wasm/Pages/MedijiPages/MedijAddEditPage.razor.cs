@@ -105,7 +105,7 @@ namespace em.wasm.Pages.MedijiPages
                 scroll.OpenComponent<MudFab>(192);
                 scroll.AddAttribute(193, "Size", Size.Medium);
                 scroll.AddAttribute(194, "Variant", Variant.Filled);
-                scroll.AddAttribute(195, "Icon", Icons.Material.Filled.ArrowUpward);
+                scroll.AddAttribute(195, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 scroll.AddAttribute(196, "Color", Color.Primary);
                 scroll.CloseComponent();
             }));

@@ -192,7 +192,7 @@ public class PorezneStopeAddEditPage : ComponentBase, IDisposable
          top.OpenComponent<MudFab>(12);
          top.AddAttribute(13, "Size", Size.Medium);
          top.AddAttribute(14, "Variant", Variant.Filled);
-         top.AddAttribute(15, "Icon", Icons.Material.Filled.ArrowUpward);
+         top.AddAttribute(15, "StartIcon", Icons.Material.Filled.ArrowUpward);
          top.AddAttribute(16, "Color", Color.Primary);
          top.CloseComponent();
       }));
@@ -354,7 +354,7 @@ public class PorezneStopeAddEditPage : ComponentBase, IDisposable
          item.AddAttribute(6, "For", (Expression<Func<Guid>>)(() => model.PorezniRazredId));
          item.AddAttribute(7, "Label", "Pripadajući porezni razred");
          item.AddAttribute(8, "Variant", Variant.Outlined);
-         item.AddAttribute(9, "OffsetY", true);
+         item.AddAttribute(9, "AnchorOrigin", Origin.BottomCenter);
          item.AddAttribute(10, "Dense", true);
          item.AddAttribute(11, "HelperText", "U kojem se poreznom razredu nalazi trenutna stopa?");
          item.AddAttribute(12, "Value", model.PorezniRazredId);
@@ -449,7 +449,7 @@ public class PorezneStopeAddEditPage : ComponentBase, IDisposable
          item.AddAttribute(76, "T", "Nullable<DateTime>");
          item.AddAttribute(77, "DateFormat", "dd.MM.yyyy");
          item.AddAttribute(78, "PickerVariant", PickerVariant.Dialog);
-         item.AddAttribute(79, "InputVariant", Variant.Outlined);
+         item.AddAttribute(79, "Variant", Variant.Outlined);
          item.AddAttribute(80, "HelperText", "Primjenjuje se od ...");
          item.AddAttribute(81, "Margin", Margin.Dense);
          item.AddAttribute(82, "Label", "Primjenjuje se od");
@@ -457,7 +457,6 @@ public class PorezneStopeAddEditPage : ComponentBase, IDisposable
          item.AddAttribute(84, "DisplayMonths", 1);
          item.AddAttribute(85, "TitleDateFormat", "dd.MM.yyyy");
          item.AddAttribute(86, "Editable", false);
-         item.AddAttribute(87, "AllowKeyboardInput", false);
          item.AddAttribute(88, "Required", true);
          item.AddAttribute(89, "RequiredError", "Datum od kada vrijedi se mora popuniti");
          item.AddAttribute(90, "ErrorText", "Datum nije ispravan");

@@ -76,7 +76,7 @@ namespace em.wasm.Pages.PorezniRazrediPages
                 scroll.OpenComponent<MudFab>(23);
                 scroll.AddAttribute(24, "Size", Size.Medium);
                 scroll.AddAttribute(25, "Variant", Variant.Filled);
-                scroll.AddAttribute(26, "Icon", Icons.Material.Filled.ArrowUpward);
+                scroll.AddAttribute(26, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 scroll.AddAttribute(27, "Color", Color.Primary);
                 scroll.CloseComponent();
             }));

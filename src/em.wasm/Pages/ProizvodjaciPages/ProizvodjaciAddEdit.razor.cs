@@ -58,7 +58,7 @@ namespace em.wasm.Pages.ProizvodjaciPages
                 vrh.OpenComponent<MudFab>(0);
                 vrh.AddAttribute(1, "Size", Size.Medium);
                 vrh.AddAttribute(2, "Variant", Variant.Filled);
-                vrh.AddAttribute(3, "Icon", Icons.Material.Filled.ArrowUpward);
+                vrh.AddAttribute(3, "StartIcon", Icons.Material.Filled.ArrowUpward);
                 vrh.AddAttribute(4, "Color", Color.Primary);
                 vrh.CloseComponent();
             }));

@@ -62,7 +62,7 @@ public class StatusAddEdit : ComponentBase
             scroll.OpenComponent<MudFab>(130);
             scroll.AddAttribute(131, "Size", Size.Medium);
             scroll.AddAttribute(132, "Variant", Variant.Filled);
-            scroll.AddAttribute(133, "Icon", Icons.Material.Filled.ArrowUpward);
+            scroll.AddAttribute(133, "StartIcon", Icons.Material.Filled.ArrowUpward);
             scroll.AddAttribute(134, "Color", Color.Primary);
             scroll.CloseComponent();
         }));
