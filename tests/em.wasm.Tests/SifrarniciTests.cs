@@ -76,6 +76,19 @@ public class SifrarniciTests
     }
 
     [Fact]
+    public async Task NepostojecaStavkaJavljaGreskuUmjestoUcitavanja()
+    {
+        var (aplikacija, app) = await PrijavljenNa("/");
+        await using var _ = aplikacija;
+        foreach (var dodavanje in new[] { "kataloziaddedit", "cjeniciaddedit", "grupeaddedit", "jedinicemjeraaddedit", "statusiproizvodaaddedit", "poreznirazrediaddedit", "poreznestopeaddedit", "proizvodjaciaddedit", "medijiaddedit" })
+        {
+            aplikacija.Navigacija.NavigateTo($"/{dodavanje}/{Guid.NewGuid()}");
+            app.WaitForAssertion(() => Assert.Contains("Žao nam je! Došlo je do greške", app.Markup), cekaj);
+            Assert.DoesNotContain("Učitavam", app.Markup);
+        }
+    }
+
+    [Fact]
     public async Task IzmjenaSeVidiUListiADetaljiOtvarajuStavku()
     {
         var (aplikacija, app) = await PrijavljenNa("/katalozi");

@@ -50,7 +50,7 @@ namespace em.wasm.Components
         {
             await base.OnParametersSetAsync();
 
-            if (OsnovniProizvodStore.detail.Id != OsnovniProizvodId)
+            if (OsnovniProizvodStore.detail?.Id != OsnovniProizvodId)
                 //Tell our store to get the detail with specified Guid Id
                 await PrimiDetaljAsync();
             else

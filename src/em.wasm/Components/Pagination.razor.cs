@@ -78,7 +78,10 @@ namespace em.wasm.Components
 
             for (int i = 1; i <= MetaData.TotalPages; i++)
             {
-                _links.Add(new PagingLink(i, true, i.ToString()) { Active = MetaData.CurrentPage == i });
+                if (i >= MetaData.CurrentPage - Spread && i <= MetaData.CurrentPage + Spread)
+                {
+                    _links.Add(new PagingLink(i, true, i.ToString()) { Active = MetaData.CurrentPage == i });
+                }
             }
             // insert next link >
             _links.Add(new PagingLink(MetaData.CurrentPage + 1, MetaData.HasNext, ">"));

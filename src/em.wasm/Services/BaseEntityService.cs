@@ -452,7 +452,7 @@ namespace em.wasm.Services
 
             try
             {
-                var postResponse = await _httpClient.Client.DeleteAsync($"{uri}");
+                using var postResponse = await _httpClient.Client.DeleteAsync($"{uri}");
                 switch (postResponse.StatusCode)
                 {
                     case HttpStatusCode.NotFound:

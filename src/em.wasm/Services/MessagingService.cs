@@ -91,7 +91,7 @@ public class MessagingService : IMessagingService
                 ClearOldMessage();
             });
 
-        }, new System.Threading.AutoResetEvent(false), 1, 500);
+        }, null, 1, 500);
 
         timerRunning = true;
     }

@@ -295,8 +295,15 @@ namespace em.wasm.Pages.Auth
             }
             else
             {
-                ControllerFailedResponse? response = await responseMsg.Content.ReadFromJsonAsync<ControllerFailedResponse>();
-                string errors = String.Join(" | ", response.Errors);
+                ControllerFailedResponse? response = null;
+                try
+                {
+                    response = await responseMsg.Content.ReadFromJsonAsync<ControllerFailedResponse>();
+                }
+                catch (Exception)
+                {
+                }
+                string errors = response?.Errors != null ? String.Join(" | ", response.Errors) : "Nepoznata greška.";
                 await _messageServices.Add(errors, EmMessageType.Error);
                 ResetFormValues();
                 await JS.InvokeAsync<String>("resetCaptcha", "");

@@ -35,7 +35,9 @@ namespace em.wasm.Pages.CjeniciPages
         {
             if (model == null)
             {
-                builder.AddMarkupContent(179, "<p>Učitavam...</p>");
+                builder.OpenElement(179, "p");
+                builder.AddContent(180, porukaGreske == null ? "Učitavam..." : "Žao nam je! Došlo je do greške : " + porukaGreske);
+                builder.CloseElement();
                 return;
             }
 

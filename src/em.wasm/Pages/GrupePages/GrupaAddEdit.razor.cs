@@ -34,7 +34,9 @@ namespace em.wasm.Pages.GrupePages
         {
             if (model == null)
             {
-                builder.AddMarkupContent(162, "<p>Učitavam...</p>");
+                builder.OpenElement(162, "p");
+                builder.AddContent(163, porukaGreske == null ? "Učitavam..." : "Žao nam je! Došlo je do greške : " + porukaGreske);
+                builder.CloseElement();
                 return;
             }
 

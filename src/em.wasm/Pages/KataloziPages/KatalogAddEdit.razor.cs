@@ -38,7 +38,9 @@ namespace em.wasm.Pages.KataloziPages
         {
             if (model == null)
             {
-                builder.AddMarkupContent(163, "<p>Učitavam...</p>");
+                builder.OpenElement(163, "p");
+                builder.AddContent(164, porukaGreske == null ? "Učitavam..." : "Žao nam je! Došlo je do greške : " + porukaGreske);
+                builder.CloseElement();
                 return;
             }
 

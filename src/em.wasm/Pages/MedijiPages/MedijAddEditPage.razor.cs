@@ -43,7 +43,9 @@ namespace em.wasm.Pages.MedijiPages
         {
             if (model == null)
             {
-                builder.AddMarkupContent(198, "<p>Učitavam...</p>");
+                builder.OpenElement(198, "p");
+                builder.AddContent(199, porukaGreske == null ? "Učitavam..." : "Žao nam je! Došlo je do greške : " + porukaGreske);
+                builder.CloseElement();
                 return;
             }
 

@@ -36,7 +36,9 @@ namespace em.wasm.Pages.PorezniRazrediPages
         {
             if (model == null)
             {
-                builder.AddMarkupContent(0, "<p>Učitavam...</p>");
+                builder.OpenElement(0, "p");
+                builder.AddContent(1, porukaGreske == null ? "Učitavam..." : "Žao nam je! Došlo je do greške : " + porukaGreske);
+                builder.CloseElement();
                 return;
             }
 

@@ -39,7 +39,9 @@ public class StatusAddEdit : ComponentBase
     {
         if (model == null)
         {
-            builder.AddMarkupContent(136, "<p>Učitavam...</p>");
+            builder.OpenElement(136, "p");
+            builder.AddContent(137, porukaGreske == null ? "Učitavam..." : "Žao nam je! Došlo je do greške : " + porukaGreske);
+            builder.CloseElement();
             return;
         }
 
