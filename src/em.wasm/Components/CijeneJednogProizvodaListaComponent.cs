@@ -43,7 +43,7 @@ namespace em.wasm.Components
                 foreach (ProdajnaCijenaResponse cijena in ListaProdajnihCijenaJednogProizvoda)
                 {
                     bool istaJedinicaMjere = JedinicaMjereOsnovnogProizvodaObject.Oznaka == JedinicaMjereVarijacijeObject.Oznaka;
-                    bool prikaziCijenuPoJedinici = JedinicaMjereOsnovnogProizvodaObject.Oznaka != JedinicaMjereVarijacijeObject.Oznaka || KolicinaPakiranja > decimal.One;
+                    bool prikaziCijenuPoJedinici = JedinicaMjereOsnovnogProizvodaObject.Oznaka != JedinicaMjereVarijacijeObject.Oznaka || KolicinaPakiranja > 1;
 
                     builder.OpenElement(2, "tr");
                     builder.AddAttribute(3, "role", "button");

@@ -189,7 +189,7 @@ namespace em.wasm.Components
             else
             {
                 builder.OpenComponent<MudTable<CjenikResponse>>(8);
-                builder.AddAttribute(9, "Items", (IEnumerable<CjenikResponse>)listaEntiteta);
+                builder.AddAttribute(9, "Items", listaEntiteta);
                 builder.AddAttribute(10, "OnRowClick", EventCallback.Factory.Create<TableRowClickEventArgs<CjenikResponse>>(this, KliknutoNaRowUListiAsync));
                 builder.AddAttribute(11, "MultiSelection", multiselect);
                 builder.AddAttribute(12, "FixedHeader", true);

@@ -17,7 +17,7 @@ namespace em.wasm.Components
             builder.AddAttribute(2, "Hover", true);
             builder.AddAttribute(3, "Bordered", false);
             builder.AddAttribute(4, "Striped", true);
-            builder.AddAttribute(5, "Elevation", (object)0);
+            builder.AddAttribute(5, "Elevation", 0);
             builder.AddAttribute(6, "ChildContent", (RenderFragment)RenderTable);
             builder.CloseComponent();
         }
@@ -53,8 +53,8 @@ namespace em.wasm.Components
             table.OpenElement(13, "td");
             table.OpenComponent<MudIcon>(14);
             table.AddAttribute(15, "Style", "cursor: pointer;");
-            table.AddAttribute(16, "Size", (object)Size.Small);
-            table.AddAttribute(17, "Color", (object)Color.Primary);
+            table.AddAttribute(16, "Size", Size.Small);
+            table.AddAttribute(17, "Color", Color.Primary);
             table.AddAttribute(18, "Icon", Icons.Material.Filled.Edit);
             table.AddAttribute(19, "Title", "Izmjena");
             table.CloseComponent();

@@ -155,7 +155,7 @@ namespace em.wasm.Components
                     };
 
                     builder.OpenComponent<MudTable<JedinicaMjereResponse>>(8);
-                    builder.AddAttribute(9, "Items", (IEnumerable<JedinicaMjereResponse>)listaEntiteta);
+                    builder.AddAttribute(9, "Items", listaEntiteta);
                     builder.AddAttribute(10, "OnRowClick", EventCallback.Factory.Create<TableRowClickEventArgs<JedinicaMjereResponse>>(this, KliknutoNaRowUListiAsync));
                     builder.AddAttribute(11, "MultiSelection", multiselect);
                     builder.AddAttribute(12, "FixedHeader", true);

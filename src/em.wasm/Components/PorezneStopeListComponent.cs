@@ -59,7 +59,7 @@ namespace em.wasm.Components
                 return;
             }
             builder.OpenComponent<MudTable<PoreznaStopaResponse>>(8);
-            builder.AddAttribute(9, "Items", (IEnumerable<PoreznaStopaResponse>)listaEntiteta);
+            builder.AddAttribute(9, "Items", listaEntiteta);
             builder.AddAttribute(10, "OnRowClick", EventCallback.Factory.Create<TableRowClickEventArgs<PoreznaStopaResponse>>(this, eArg => KliknutiNaEnitetUlisti(eArg.Item.Id)));
             builder.AddAttribute(11, "Dense", true);
             builder.AddAttribute(12, "Hover", true);

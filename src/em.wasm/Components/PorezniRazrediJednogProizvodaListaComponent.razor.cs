@@ -17,15 +17,15 @@ namespace em.wasm.Components
             builder.AddAttribute(2, "Hover", true);
             builder.AddAttribute(3, "Bordered", false);
             builder.AddAttribute(4, "Striped", true);
-            builder.AddAttribute(5, "Elevation", (object)0);
+            builder.AddAttribute(5, "Elevation", 0);
             builder.AddAttribute(6, "ChildContent", (RenderFragment)RenderTable);
             builder.CloseComponent();
 
             if (ListaPoreznihRazredaJednogProizvoda.Count == 0)
             {
                 builder.OpenComponent<MudText>(23);
-                builder.AddAttribute(24, "Typo", (object)Typo.subtitle2);
-                builder.AddAttribute(25, "Align", (object)Align.Center);
+                builder.AddAttribute(24, "Typo", Typo.subtitle2);
+                builder.AddAttribute(25, "Align", Align.Center);
                 builder.AddAttribute(26, "Class", "mt-4");
                 builder.AddAttribute(27, "ChildContent", (RenderFragment)(tekst => tekst.AddContent(28, "NEMA ZAPISA O POREZNIM RAZREDIMA")));
                 builder.CloseComponent();
@@ -57,7 +57,7 @@ namespace em.wasm.Components
             table.AddMarkupContent(12, "\r\n\t\t\t\t\t\t");
 
             table.OpenElement(13, "td");
-            table.AddContent(14, (object)stavka.VrijediOd);
+            table.AddContent(14, stavka.VrijediOd);
             table.CloseElement();
 
             table.AddMarkupContent(15, "\r\n\t\t\t\t\t\t");
@@ -65,8 +65,8 @@ namespace em.wasm.Components
             table.OpenElement(16, "td");
             table.OpenComponent<MudIcon>(17);
             table.AddAttribute(18, "Style", "cursor: pointer;");
-            table.AddAttribute(19, "Size", (object)Size.Small);
-            table.AddAttribute(20, "Color", (object)Color.Primary);
+            table.AddAttribute(19, "Size", Size.Small);
+            table.AddAttribute(20, "Color", Color.Primary);
             table.AddAttribute(21, "Icon", Icons.Material.Filled.Edit);
             table.AddAttribute(22, "Title", "Izmjena");
             table.CloseComponent();

@@ -76,7 +76,7 @@ namespace em.wasm.Components
                 else
                 {
                     builder.OpenComponent<MudTable<PorezniRazredResponse>>(8);
-                    builder.AddAttribute(9, "Items", (IEnumerable<PorezniRazredResponse>)listaEntiteta);
+                    builder.AddAttribute(9, "Items", listaEntiteta);
                     builder.AddAttribute(10, "OnRowClick", EventCallback.Factory.Create<TableRowClickEventArgs<PorezniRazredResponse>>(this, KliknutoNaRowUListiAsync));
                     builder.AddAttribute(11, "MultiSelection", multiselect);
                     builder.AddAttribute(12, "FixedHeader", true);
@@ -219,7 +219,7 @@ namespace em.wasm.Components
                 akcijeBuilder.AddAttribute(37, "Style", "cursor: pointer;");
                 akcijeBuilder.AddAttribute(38, "Size", Size.Small);
                 akcijeBuilder.AddAttribute(39, "Color", Color.Primary);
-                akcijeBuilder.AddAttribute(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(() => KliknutiNaEnitetUlisti(context.Id))));
+                akcijeBuilder.AddAttribute(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => KliknutiNaEnitetUlisti(context.Id)));
                 akcijeBuilder.AddAttribute(41, "Icon", Icons.Material.Filled.ViewInAr);
                 akcijeBuilder.AddAttribute(42, "Title", "Detalji");
                 akcijeBuilder.CloseComponent();

@@ -49,7 +49,7 @@ public class StatusiProizvodaListComponent : ComponentBase, IDisposable
             else
             {
                 builder.OpenComponent<MudTable<StatusProizvodaResponse>>(8);
-                builder.AddAttribute(9, "Items", (IEnumerable<StatusProizvodaResponse>)listaEntiteta);
+                builder.AddAttribute(9, "Items", listaEntiteta);
                 builder.AddAttribute(10, "OnRowClick", EventCallback.Factory.Create<TableRowClickEventArgs<StatusProizvodaResponse>>(this, KliknutoNaRowUListiAsync));
                 builder.AddAttribute(11, "MultiSelection", multiselect);
                 builder.AddAttribute(12, "FixedHeader", true);

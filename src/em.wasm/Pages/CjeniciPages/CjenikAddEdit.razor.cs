@@ -102,7 +102,7 @@ namespace em.wasm.Pages.CjeniciPages
                 row.AddAttribute(17, "ChildContent", (RenderFragment)(back =>
                 {
                     back.OpenComponent<MudIconButton>(18);
-                    back.AddAttribute(19, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(IdiNaListu)));
+                    back.AddAttribute(19, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, IdiNaListu));
                     back.AddAttribute(20, "Icon", Icons.Material.Outlined.ArrowBack);
                     back.AddAttribute(21, "Size", Size.Medium);
                     back.AddAttribute(22, "Color", Color.Primary);
@@ -148,7 +148,7 @@ namespace em.wasm.Pages.CjeniciPages
                     {
                         button.OpenComponent<MudButton>(48);
                         button.AddAttribute(49, "StartIcon", Icons.Material.Outlined.Cancel);
-                        button.AddAttribute(50, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(IdiNaListu)));
+                        button.AddAttribute(50, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, IdiNaListu));
                         button.AddAttribute(51, "Variant", Variant.Outlined);
                         button.AddAttribute(52, "Color", Color.Primary);
                         button.AddAttribute(53, "Class", "mx-1");
@@ -169,7 +169,7 @@ namespace em.wasm.Pages.CjeniciPages
                     save.AddAttribute(63, "ChildContent", (RenderFragment)(button =>
                     {
                         button.OpenComponent<MudButton>(64);
-                        button.AddAttribute(65, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(HandleSubmit)));
+                        button.AddAttribute(65, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, HandleSubmit));
                         button.AddAttribute(66, "StartIcon", Icons.Material.Outlined.Save);
                         button.AddAttribute(67, "Variant", Variant.Filled);
                         button.AddAttribute(68, "Color", Color.Error);
@@ -188,9 +188,9 @@ namespace em.wasm.Pages.CjeniciPages
         {
             builder.OpenComponent<EditForm>(80);
             builder.AddAttribute(81, "EditContext", editContext);
-            builder.AddAttribute(82, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Func<Task>(HandleValidSubmitAsync)));
-            builder.AddAttribute(83, "OnInvalidSubmit", EventCallback.Factory.Create<EditContext>(this, new Action(HandleInValidSubmit)));
-            builder.AddAttribute(84, "onreset", EventCallback.Factory.Create<EventArgs>(this, new Func<Task>(HandleResetAsync)));
+            builder.AddAttribute(82, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleValidSubmitAsync));
+            builder.AddAttribute(83, "OnInvalidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleInValidSubmit));
+            builder.AddAttribute(84, "onreset", EventCallback.Factory.Create<EventArgs>(this, HandleResetAsync));
             builder.AddAttribute(85, "Class", "pa-0 ma-0");
             builder.AddAttribute(86, "ChildContent", (RenderFragment<EditContext>)(context => form =>
             {

@@ -328,7 +328,7 @@ namespace em.wasm.Pages.GrupePages
 
                     editContext = new Microsoft.AspNetCore.Components.Forms.EditContext(model);
 
-                    await Task.FromResult((Task)null);
+                    await Task.FromResult<Task>(null);
                 }
             }
             catch (Exception ex)
@@ -395,7 +395,7 @@ namespace em.wasm.Pages.GrupePages
 
                 editContext = new Microsoft.AspNetCore.Components.Forms.EditContext(model);
 
-                await Task.FromResult((Task)null);
+                await Task.FromResult<Task>(null);
             }
         }
 

@@ -247,7 +247,7 @@ namespace em.wasm.Pages.ProizvodjaciPages
                 {
                     model = new ProizvodjacResponse { Naziv = "" };
                     editContext = new EditContext(model);
-                    await Task.FromResult((Task)null);
+                    await Task.FromResult<Task>(null);
                 }
             }
             catch (Exception e)
@@ -301,7 +301,7 @@ namespace em.wasm.Pages.ProizvodjaciPages
             {
                 model = new ProizvodjacResponse();
                 editContext = new EditContext(model);
-                await Task.FromResult((Task)null);
+                await Task.FromResult<Task>(null);
             }
         }
         private void IdiNaListu()
