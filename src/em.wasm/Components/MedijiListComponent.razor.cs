@@ -426,8 +426,7 @@ namespace em.wasm.Components
 
         private void ObrisiSliku()
         {
-            string s = "";
-            Base64Slika = "data:image/png;base64," + s;
+            Base64Slika = "data:image/png;base64,";
         }
     }
 }

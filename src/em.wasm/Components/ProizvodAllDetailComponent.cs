@@ -29,8 +29,8 @@ namespace em.wasm.Components
         public int activeTabIndex { get; set; } = -1;
         private MudTabs ProizvodTabs;
 
-        private em.wasm.Models.Sifrarnici.OsnovniProizvodSimpleResponse osnovniProizvod = new em.wasm.Models.Sifrarnici.OsnovniProizvodSimpleResponse();
-        private em.wasm.Models.Sifrarnici.ProizvodResponse proizvod;
+        private OsnovniProizvodSimpleResponse osnovniProizvod = new OsnovniProizvodSimpleResponse();
+        private ProizvodResponse proizvod;
         public bool IsLoadingNow { get; set; } = true;
 
         [Parameter] public Guid ProizvodId { get; set; }
@@ -50,8 +50,8 @@ namespace em.wasm.Components
             }
             else
             {
-                proizvod = new em.wasm.Models.Sifrarnici.ProizvodResponse();
-                osnovniProizvod = new em.wasm.Models.Sifrarnici.OsnovniProizvodSimpleResponse();
+                proizvod = new ProizvodResponse();
+                osnovniProizvod = new OsnovniProizvodSimpleResponse();
             }
         }
 

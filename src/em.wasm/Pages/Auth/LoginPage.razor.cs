@@ -146,7 +146,7 @@ namespace em.wasm.Pages.Auth
             builder.OpenComponent<MudTable<AppUserInfoCompanyDto>>(67);
             builder.AddAttribute(68, "Elevation", 0);
             builder.AddAttribute(69, "Class", "mt-3 pa-0");
-            builder.AddAttribute(70, "Items", (IEnumerable<AppUserInfoCompanyDto>)companies);
+            builder.AddAttribute(70, "Items", companies);
             builder.AddAttribute(71, "Hover", true);
             builder.AddAttribute(72, "OnRowClick", EventCallback.Factory.Create<TableRowClickEventArgs<AppUserInfoCompanyDto>>(this, odaberiTvrtku));
             builder.AddAttribute(73, "ToolBarContent", (RenderFragment)(toolbar =>
@@ -323,8 +323,7 @@ namespace em.wasm.Pages.Auth
 
             if (firstRender)
             {
-                int x = await JS.InvokeAsync<int>("render_recaptcha", DotNetObjectReference.Create(this), "recaptcha_container", "YOUR_RECAPTCHA_SITE_KEY");
-                WidgetId = x;
+                WidgetId = await JS.InvokeAsync<int>("render_recaptcha", DotNetObjectReference.Create(this), "recaptcha_container", "YOUR_RECAPTCHA_SITE_KEY");
             }
             await base.OnAfterRenderAsync(firstRender);
         }
