@@ -247,7 +247,7 @@ namespace em.wasm.Components
             AppNavigation.NavigateTo($"osnovniproizvodiadd/");
         }
 
-        private void IzmjeniTvrtku(Guid id)
+        private void IzmjeniOsnovniProizvod(Guid id)
         {
             AppNavigation.NavigateTo($"osnovniproizvodieditpage/{id}");
         }

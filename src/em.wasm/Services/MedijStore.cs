@@ -48,18 +48,18 @@ namespace em.wasm.Services
                     content.Add(new StringContent("tvornica-programa"), "FolderName");
 
                     byte[] bytes = Encoding.UTF8.GetBytes(fileUploadItem.Name);
-                    string myString = Encoding.ASCII.GetString(bytes);
+                    string fileName = Encoding.ASCII.GetString(bytes);
                     var fCont = new StreamContent(fileStream, Convert.ToInt32(fileUploadItem.Size));
-                    content.Add(fCont, "File", myString);
+                    content.Add(fCont, "File", fileName);
 
-                    var message2 = new HttpRequestMessage(HttpMethod.Post, "/AWSFileUpload")
+                    var request = new HttpRequestMessage(HttpMethod.Post, "/AWSFileUpload")
                     {
                         Content = content 
                     };
 
                     _messageServices.LoadIndicatorStart("");
 
-                    using (var fileUploadResult = await _storageApiHttpClient.Client.SendAsync(message2))
+                    using (var fileUploadResult = await _storageApiHttpClient.Client.SendAsync(request))
                     {
                         _messageServices.LoadIndicatorStop("");
 

@@ -19,11 +19,11 @@ public class OsnovniProizvodStore : BaseStore<OsnovniProizvodResponse>, IOsnovni
 
     public async Task<OsnovniProizvodResponse?> CreateOsnovniProizvodAsync(OsnovniProizvodResponse entitet)
     {
-        var k = _createDetaillUrl ?? "";
+        var urlString = _createDetaillUrl ?? "";
 
         _messageServices.LoadIndicatorStart("");
 
-        BaseEntityServiceResponse<OsnovniProizvodResponse> clientResponseResult = await _baseEntityService.PostOne(k, entitet);
+        BaseEntityServiceResponse<OsnovniProizvodResponse> clientResponseResult = await _baseEntityService.PostOne(urlString, entitet);
 
         _messageServices.LoadIndicatorStop("");
 

@@ -18,9 +18,9 @@ public class ProizvodStore : BaseStore<ProizvodResponse>, IProizvodStore
 
     public async Task<ProizvodResponse?> CreateProizvodAsync(ProizvodResponse entitet)
     {
-        var k = _createDetaillUrl ?? "";
+        var urlString = _createDetaillUrl ?? "";
 
-        BaseEntityServiceResponse<ProizvodResponse> clientResponseResult = await _baseEntityService.PostOne(k, entitet);
+        BaseEntityServiceResponse<ProizvodResponse> clientResponseResult = await _baseEntityService.PostOne(urlString, entitet);
 
         if (clientResponseResult.IsSuccess)
         {

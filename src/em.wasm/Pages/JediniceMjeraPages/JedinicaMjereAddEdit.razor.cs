@@ -87,21 +87,21 @@ namespace em.wasm.Pages.JediniceMjeraPages {
         {
             PreracunajVrijednost();
 
-            var Greska = new JedinicaMjereResponse();
+            var result = new JedinicaMjereResponse();
 
             try
             {
 
                 if (Id != Guid.Empty)
                 {
-                    Greska = await JedinicaMjereStore.EditDetailAsync(model);
-                    if (Greska != null) IdiNaListu();
+                    result = await JedinicaMjereStore.EditDetailAsync(model);
+                    if (result != null) IdiNaListu();
                 }
 
                 else
                 {
-                    Greska = await JedinicaMjereStore.CreateDetailAsync(model);
-                    if (Greska != null) IdiNaListu();
+                    result = await JedinicaMjereStore.CreateDetailAsync(model);
+                    if (result != null) IdiNaListu();
                 }
 
             }

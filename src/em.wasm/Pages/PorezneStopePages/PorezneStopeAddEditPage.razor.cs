@@ -108,13 +108,13 @@ public class PorezneStopeAddEditPage : ComponentBase, IDisposable
    private async Task HandleValidSubmitAsync()
    {
       PreracunajVrijednost();
-      var r = new PoreznaStopaResponse();
+      var result = new PoreznaStopaResponse();
       try
       {
          if (Id != Guid.Empty)
          {
-            r = await PoreznaStopaStore.EditDetailAsync(model);
-            if (r != null) { IdiNaListu(); }
+            result = await PoreznaStopaStore.EditDetailAsync(model);
+            if (result != null) { IdiNaListu(); }
          }
          else
          {
